@@ -54,9 +54,8 @@ namespace Asn1DecoderNet5.Tests
         [Fact]
         public void ByteValue_MalformedText_Throws()
         {
-            var oid = new OID("1.x", "", "");
-
-            Assert.ThrowsAny<FormatException>(() => oid.ByteValue);
+            Assert.ThrowsAny<FormatException>(() => new OID("1.x", "", "").ByteValue);
+            Assert.Throws<IndexOutOfRangeException>(() => new OID("1", "", "").ByteValue);
         }
     }
 }

@@ -15,9 +15,10 @@ namespace Asn1DecoderNet5.Encoding
             var bytes = new List<byte>();
 
             // The first two arcs X.Y form one subidentifier 40*X+Y; each later arc is one.
+            ulong firstSubidentifier = ulong.Parse(arcs[0]) * 40 + ulong.Parse(arcs[1]);
             for (int i = 1; i < arcs.Length; i++)
             {
-                ulong subidentifier = i == 1 ? ulong.Parse(arcs[0]) * 40 + ulong.Parse(arcs[1]) : ulong.Parse(arcs[i]);
+                ulong subidentifier = i == 1 ? firstSubidentifier : ulong.Parse(arcs[i]);
 
                 // Base 128, most significant group first, high bit set on all but the last byte.
                 int start = bytes.Count;
