@@ -123,17 +123,21 @@ namespace Asn1DecoderNet5
 
         public static OID GetOrCreate(string oid)
         {
-            if (OidDictionary.TryGetValue(oid, out OID oidObj))
-                return oidObj;
+            // The lookup and the add share one lock on the static dictionary, so callers on
+            // several threads never write to it at once or add the same identifier twice.
+            lock (OidDictionary)
+            {
+                if (OidDictionary.TryGetValue(oid, out OID oidObj))
+                    return oidObj;
 
-            // Identifiers not in the table are registered with an empty name and comment, so a
-            // later lookup returns this same instance rather than a new one.
-            var newOid = new OID(oid, "", "");
-            // Writes to the shared static dictionary, so every caller sees the entry; no lock is
-            // taken here.
-            OidDictionary.Add(oid, newOid);
+                // Identifiers not in the table are registered with an empty name and comment, so a
+                // later lookup returns this same instance rather than a new one.
+                var newOid = new OID(oid, "", "");
+                // Writes to the shared static dictionary, so every caller sees the entry.
+                OidDictionary.Add(oid, newOid);
 
-            return newOid;
+                return newOid;
+            }
         }
 
         /// <summary>

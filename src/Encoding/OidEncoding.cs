@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Numerics;
 using System.Text;
 
 namespace Asn1DecoderNet5.Encoding
@@ -15,10 +17,10 @@ namespace Asn1DecoderNet5.Encoding
             var bytes = new List<byte>();
 
             // The first two arcs X.Y form one subidentifier 40*X+Y; each later arc is one.
-            ulong firstSubidentifier = ulong.Parse(arcs[0]) * 40 + ulong.Parse(arcs[1]);
+            BigInteger firstSubidentifier = BigInteger.Parse(arcs[0], NumberStyles.None) * 40 + BigInteger.Parse(arcs[1], NumberStyles.None);
             for (int i = 1; i < arcs.Length; i++)
             {
-                ulong subidentifier = i == 1 ? firstSubidentifier : ulong.Parse(arcs[i]);
+                BigInteger subidentifier = i == 1 ? firstSubidentifier : BigInteger.Parse(arcs[i], NumberStyles.None);
 
                 // Base 128, most significant group first, high bit set on all but the last byte.
                 int start = bytes.Count;
@@ -35,17 +37,17 @@ namespace Asn1DecoderNet5.Encoding
         public static string GetString(byte[] oid)
         {
             var text = new StringBuilder();
-            ulong subidentifier = 0;
+            BigInteger subidentifier = 0;
 
             foreach (byte b in oid)
             {
-                subidentifier = (subidentifier << 7) | ((ulong)b & 0x7F);
+                subidentifier = (subidentifier << 7) | (b & 0x7F);
                 if ((b & 0x80) != 0)
                     continue;
 
                 if (text.Length == 0)
                 {
-                    ulong first = subidentifier < 80 ? subidentifier / 40 : 2;
+                    BigInteger first = subidentifier < 80 ? subidentifier / 40 : 2;
                     text.Append(first).Append('.').Append(subidentifier - first * 40);
                 }
                 else
